@@ -19,11 +19,11 @@ public class ScriptTests
         body.velocity = new Vector2(0, 0);
     }
 
-    static void Run(int frames, string line = "")
+    static void Run(int frames)
     {
         for (int i = 0; i < frames; i++)
         {
-            Host.Step(line);
+            Host.Step("");
         }
     }
 
