@@ -153,6 +153,8 @@ public class MonoBehaviour : Component
     internal bool hadStart;
 
     public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
+
+    public void CancelInvoke(string methodName = null) => Engine.invokes.RemoveAll(i => i.behaviour == this && i.method == (methodName ?? i.method));
 }
 
 // The host's: the objects of the active scene, and one frame of Time.fixedDeltaTime.

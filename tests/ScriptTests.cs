@@ -172,6 +172,7 @@ public class ScriptTests
         Assert.False(platform.GetComponent<BoxCollider2D>().isTrigger);
         Run(20);
         Assert.True(platform.GetComponent<BoxCollider2D>().isTrigger);
+        Assert.Equal(0, body.velocity.y);
     }
 
     [Fact]
@@ -187,14 +188,25 @@ public class ScriptTests
         Put(34, 2.5f);
         Host.Step("");
         Assert.Equal(new Vector2(0, 1), lift.GetComponent<Rigidbody2D>().velocity);
+        Run(80);
+        Put(platform.transform.position.x, 2.75f);
+        Host.Step("Jump=1");
+        Run(70);
+        Assert.Equal(new Vector2(2, 0), platform.velocity);
     }
 
     [Fact]
     public void StartTriggerStartsItsPlatform()
     {
+        var lift = GameObject.Find("lift").GetComponent<Rigidbody2D>();
         Put(30, 0.5f);
         Host.Step("");
-        Assert.Equal(new Vector2(0, 1), GameObject.Find("lift").GetComponent<Rigidbody2D>().velocity);
+        Assert.Equal(new Vector2(0, 1), lift.velocity);
+        Put(0, 0.5f);
+        Run(29);
+        Put(30, 0.5f);
+        Run(76);
+        Assert.Equal(new Vector2(0, 1), lift.velocity);
     }
 
     [Fact]

@@ -40,6 +40,7 @@ public class fallingplat : MonoBehaviour
 
     public void update()
     {
+        CancelInvoke("update");
         started = true;
 
         if (rb.velocity.y < maxspeed)
@@ -47,7 +48,7 @@ public class fallingplat : MonoBehaviour
             rb.velocity = new Vector2(0, -1 + rb.velocity.y + Time.deltaTime / 2);
         }
         updateplayerpos();
-        if (bm.IsGrounded())
+        if (Physics2D.BoxCast(playerbox.bounds.center, playerbox.bounds.size, 0f, Vector2.down, .025f, 1 << gameObject.layer).collider == box)
         {
             Invoke("update", 0.02f);
         }

@@ -80,6 +80,7 @@ public class moveingplatform : MonoBehaviour
 
     private void update()
     {
+        CancelInvoke();
         resetturnaround();
         Invoke("turnaround", whenturnaround / speed);
     }

@@ -16,6 +16,7 @@ public class startmovement : MonoBehaviour
         if (other.gameObject == player)
         {
             mp.started = true;
+            mp.CancelInvoke();
             mp.resetturnaround();
         }
     }
