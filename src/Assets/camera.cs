@@ -9,7 +9,7 @@ public class camera : MonoBehaviour
     {
         if (cammode == "onplayer")
         {
-            gameObject.gameObject.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z - 10);
+            gameObject.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z - 10);
         }
     }
 }
