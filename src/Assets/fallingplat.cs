@@ -59,7 +59,7 @@ public class fallingplat : MonoBehaviour
         if (Physics2D.BoxCast(playerbox.bounds.center, playerbox.bounds.size, 0f, Vector2.down, .025f) && Input.GetAxis("Jump") != 1)
         {
 
-            player.GetComponent<Rigidbody2D>().velocity = new Vector2(player.GetComponent<Rigidbody2D>().velocity.x, -1 + rb.velocity.y + Time.deltaTime / 2);
+            playerrb.velocity = new Vector2(playerrb.velocity.x, -1 + rb.velocity.y + Time.deltaTime / 2);
         }
     }
 }
